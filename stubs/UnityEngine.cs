@@ -36,6 +36,9 @@ namespace UnityEngine
             return copy;
         }
 
+        public static T[] FindObjectsOfType<T>() where T : Component =>
+            Engine.Live<T>().Where(c => c.gameObject.activeInHierarchy).ToArray();
+
         public static void Destroy(Object obj)
         {
             if (obj is GameObject go && go != null)
@@ -103,6 +106,7 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
+        public new string name { get => gameObject.name; set => gameObject.name = value; }
         internal override bool destroyed => gameObject == null || gameObject.destroyed;
         public Transform transform => gameObject.transform;
         public T GetComponent<T>() => gameObject.GetComponent<T>();

@@ -1,0 +1,16 @@
+// The start: builds the scene, runs its first frames, then plays the commands typed on standard
+// input, one a line, printing what a player sees after each.
+using System;
+using System.IO;
+using UnityEngine;
+
+Application.persistentDataPath = Path.Combine(Environment.CurrentDirectory, "save");
+var scene = Scene.Build();
+scene.RunFrames(120);
+Console.Write(scene.Show());
+string line;
+while (!Application.quit && (line = Console.ReadLine()) != null)
+{
+    Console.WriteLine("> " + line);
+    Console.Write(scene.Run(line));
+}
