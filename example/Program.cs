@@ -14,3 +14,5 @@ while (!Application.quit && (line = Console.ReadLine()) != null)
     Console.WriteLine("> " + line);
     Console.Write(scene.Run(line));
 }
+if (Application.quit)
+    Console.WriteLine("The game quit.");

@@ -13,7 +13,7 @@ public class Scene
 {
     const int SettleFrames = 120;
     List<GameObject> windows = new List<GameObject>();
-    GameObject box;
+    GameObject box, frontPage;
 
     public static Scene Build()
     {
@@ -106,7 +106,7 @@ public class Scene
         undo.optionSound = optionSound;
 
         // Front page, with its hidden level-tile template.
-        var frontPage = Window("FrontPage", out Frontpage front, true);
+        frontPage = Window("FrontPage", out Frontpage front, true);
         var canvas = frontPage.AddComponent<Canvas>();
         var tile = AddButton("LevelTile", frontPage);
         tile.gameObject.SetActive(false);
@@ -340,18 +340,18 @@ public class Scene
         var screen = new StringBuilder();
         screen.AppendLine("windows: " + string.Join(", ", windows.Where(w => w.activeInHierarchy).Select(w => w.name)));
         foreach (var text in Object.FindObjectsOfType<Text>().Where(t => t.transform.parent?.GetComponent<Button>() == null))
-            screen.AppendLine("text " + text.name + ": " + text.text.Replace("\n", ""));
+            screen.AppendLine("text " + text.name + ": " + text.text.Replace("\n", "").Replace("  ", " "));
         foreach (var button in Object.FindObjectsOfType<Button>().OrderBy(b => b.GetComponent<ButtonScript>()?.index ?? -1))
         {
             var images = button.GetComponentsInChildren<Image>().Where(i => i.gameObject != button.gameObject).Select(i => i.name)
                 .Append(button.GetComponent<Image>().sprite?.name).Where(n => n != null);
             screen.AppendLine("button " + Label(button) + (images.Any() ? " [" + string.Join(", ", images) + "]" : ""));
         }
-        var images = Object.FindObjectsOfType<RawImage>().Select(i => i.name);
-        if (images.Any())
-            screen.AppendLine("images: " + string.Join(", ", images));
+        var stars = Object.FindObjectsOfType<RawImage>().Select(i => i.name);
+        if (stars.Any())
+            screen.AppendLine("images: " + string.Join(", ", stars));
         screen.AppendLine("music: " + (Object.FindObjectsOfType<MainScript>()[0].MainTrack.isPlaying ? "playing" : "off"));
-        if (box.activeInHierarchy)
+        if (box.activeInHierarchy && !frontPage.activeInHierarchy)
         {
             screen.AppendLine($"turns: {MainScript.Turns}/{MainScript.maxTurns} (three stars: {MainScript.threeStarTurns})");
             for (int y = MainScript.L - 1; y >= 0; y--)

@@ -831,6 +831,7 @@ public class MainScript : MonoBehaviour {
 				GameDisplay.SetActive (false);
 				UndoDisplay.SetActive (false);
 				CreditsWindow.SetActive (false);
+				TutorialDisplay.SetActive (false);
 				paused = true;
 			}
 		}

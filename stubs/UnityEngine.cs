@@ -133,6 +133,7 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
         public Vector3 localEulerAngles;
+        public int childCount => children.Count;
 
         public Transform parent { get => parentTransform; set => SetParent(value); }
 
