@@ -33,10 +33,7 @@ namespace UnityEngine.Purchasing
         public string id;
     }
 
-    public class PurchaseEventArgs
-    {
-        public Product purchasedProduct;
-    }
+    public class PurchaseEventArgs { }
 
     public static class GooglePlay
     {

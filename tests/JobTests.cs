@@ -13,6 +13,10 @@ public class JobTests
     // Level 2 is filled by these taps in its three-star count of 3.
     static readonly string[] WinLevel2 = { "click 2", "tap 2 2 0 -x", "swipe up", "tap 1 1 0 -y", "tap 1 1 0 +z" };
 
+    // Seven taps on level 2 that each place cubes but leave the box unfilled: one past its limit of 6.
+    static readonly string[] LoseLevel2 = { "swipe up", "tap 1 0 2 +x", "swipe down", "tap 1 0 2 -x", "tap 1 0 2 +y", "swipe up",
+        "tap 1 1 0 +x", "swipe down", "tap 1 1 0 +y", "tap 1 1 0 -x", "swipe up", "tap 1 1 0 -y" };
+
     [Fact]
     public void StartShowsTheFirstPackWithOnlyLevelOneOpen()
     {
@@ -124,17 +128,15 @@ public class JobTests
     {
         var scene = Play.Start();
         scene.Open(2);
-        // Seven taps that each place cubes but leave the box unfilled: one past the limit of 6.
-        var screen = scene.Run("click 2", "swipe up", "tap 1 0 2 +x", "swipe down", "tap 1 0 2 -x", "tap 1 0 2 +y", "swipe up",
-            "tap 1 1 0 +x", "swipe down", "tap 1 1 0 +y", "tap 1 1 0 -x", "swipe up", "tap 1 1 0 -y");
+        scene.Run("click 2");
+        var screen = scene.Run(LoseLevel2);
         Assert.StartsWith("windows: LoseWindow\n", screen);
         Assert.Contains("turns: 7/6", screen);
         Assert.Equal(0, Play.Saved().LevelStars[0, 1]);
         screen = scene.Run("click TryAgain");
         Assert.StartsWith("windows: GameDisplay, UndoDisplay\n", screen);
         Assert.Contains("turns: 0/6", screen);
-        scene.Run("swipe up", "tap 1 0 2 +x", "swipe down", "tap 1 0 2 -x", "tap 1 0 2 +y", "swipe up",
-            "tap 1 1 0 +x", "swipe down", "tap 1 1 0 +y", "tap 1 1 0 -x", "swipe up", "tap 1 1 0 -y");
+        scene.Run(LoseLevel2);
         Assert.StartsWith("windows: FrontPage\n", scene.Run("click Quit"));
     }
 
@@ -225,10 +227,11 @@ public class JobTests
     [Fact]
     public void TheSeventhPlayAsksForARating()
     {
-        string save = Play.Start().Run("wait 1") == null ? null : UnityEngine.Application.persistentDataPath;
+        string save = null;
         foreach (var answer in new[] { "Maybe", "Yes" })
         {
             var scene = Play.Start(save);
+            save = Application.persistentDataPath;
             scene.Open(2);
             PlayLevelTwo(scene, 6);
             Assert.DoesNotContain("RateWindow", scene.Show());
@@ -309,10 +312,9 @@ public class JobTests
     [Fact]
     public void WhatIsSavedIsThereAfterARestart()
     {
-        Play.Start();
+        var scene = Play.Start();
         Assert.Equal((0, 2, 2, true, true), (PlayerVals.current.LevelStars.Cast<int>().Sum(), PlayerVals.current.Undos,
             PlayerVals.current.skips, PlayerVals.current.Music, PlayerVals.current.Sounds));
-        var scene = Play.Start();
         scene.Run("click 1", "click Skip", "click Quit", "click Music");
         var screen = Play.Start(Application.persistentDataPath).Show();
         Assert.Contains("button Music [NoMusic]", screen);
