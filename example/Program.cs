@@ -1,4 +1,4 @@
-// The start: builds the scene, runs its first frames, then plays the commands typed on standard
+// The start: builds the scene and runs its first frames, then plays the commands typed on standard
 // input, one a line, printing what a player sees after each.
 using System;
 using System.IO;
@@ -6,7 +6,6 @@ using UnityEngine;
 
 Application.persistentDataPath = Path.Combine(Environment.CurrentDirectory, "save");
 var scene = Scene.Build();
-scene.RunFrames(120);
 Console.Write(scene.Show());
 string line;
 while (!Application.quit && (line = Console.ReadLine()) != null)

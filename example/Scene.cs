@@ -20,6 +20,7 @@ public class Scene
         var scene = new Scene();
         scene.Create();
         Engine.RunFrame();
+        scene.RunFrames(SettleFrames);
         return scene;
     }
 
@@ -111,9 +112,8 @@ public class Scene
         var tile = AddButton("LevelTile", frontPage);
         tile.gameObject.SetActive(false);
         var tileScript = tile.gameObject.AddComponent<ButtonScript>();
-        tile.onClick.AddListener(ui.clearDividers);
-        tile.onClick.AddListener(tileScript.OnClick);
-        tile.onClick.AddListener(ui.setDividers);
+        foreach (var call in Starting(tileScript.OnClick))
+            tile.onClick.AddListener(call);
         tileScript.oneStar = Add<Image>("OneStar", tile.gameObject);
         tileScript.twoStars = Add<Image>("TwoStars", tile.gameObject);
         tileScript.threeStars = Add<Image>("ThreeStars", tile.gameObject);

@@ -252,7 +252,7 @@ namespace UnityEngine
     {
         public float orthographicSize = 5;
 
-        public static Camera main => Engine.Live<Camera>().FirstOrDefault(c => c.gameObject.activeInHierarchy);
+        public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault();
 
         float unit => orthographicSize / (Screen.height / 2f);
 
@@ -305,7 +305,7 @@ namespace UnityEngine
         {
             hit = default;
             float best = float.MaxValue;
-            foreach (var box in Engine.Live<BoxCollider>().Where(b => b.gameObject.activeInHierarchy))
+            foreach (var box in Object.FindObjectsOfType<BoxCollider>())
             {
                 float near = 0, far = float.MaxValue;
                 Vector3 centre = box.transform.position;

@@ -29,9 +29,7 @@ static class Play
             field.SetValue(null, value is IEnumerable && !(value is Array) && !(value is string) ? Activator.CreateInstance(value.GetType()) : value);
         Application.persistentDataPath = saveFolder ?? Path.Combine(Path.GetTempPath(), "cubes-test-" + Guid.NewGuid());
         Console.SetOut(Log = new StringWriter());
-        var scene = Scene.Build();
-        scene.RunFrames(120);
-        return scene;
+        return Scene.Build();
     }
 
     /// <summary>Runs the commands one by one and returns what the last one shows.</summary>
