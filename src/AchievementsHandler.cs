@@ -71,6 +71,7 @@ public class AchievementsHandler : MonoBehaviour
                 }
                 else
                 {
+                    Debug.Log("Score report failed for some reason");
                 }
             });
          }

@@ -17,9 +17,8 @@ public static class GameIO {
         if (File.Exists(Application.persistentDataPath + "/savedGames.gd"))
         {
             BinaryFormatter binaryFormatter = new BinaryFormatter();
-            FileStream fileStream = File.Open(Application.persistentDataPath + "/savedGames.gd", FileMode.Open);
-            PlayerVals.current = (PlayerVals)binaryFormatter.Deserialize(fileStream);
-            fileStream.Close();
+            using (FileStream fileStream = File.Open(Application.persistentDataPath + "/savedGames.gd", FileMode.Open))
+                PlayerVals.current = (PlayerVals)binaryFormatter.Deserialize(fileStream);
         }
         else {
             PlayerVals.current.LevelStars = new int[5,25];

@@ -526,7 +526,7 @@ public class MainScript : MonoBehaviour {
 			for (int j = 0; j < 10; j++)
 				for (int k = 0; k < 10; k++)
 					if (cubes [i, j, k] != null) {
-						positions [i, j, k] = 0;
+						positions [i, j, k] = past_positions [i, j, k] = 0;
 						Destroy (cubes [i, j, k].gameObject);
 					}
 
@@ -804,6 +804,11 @@ public class MainScript : MonoBehaviour {
 			} else {
 				cooldown = 0;
 			}
+
+			// A touch's start is kept while the cooldown holds input off, so its release compares
+			// against where it began.
+			if (Input.touchCount > 0 && Input.touches [0].phase == TouchPhase.Began)
+				Tp1 = Input.touches [0].position;
 
 			animation_complete = checkAnim ();
 

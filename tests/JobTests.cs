@@ -91,6 +91,13 @@ public class JobTests
         scene.Run("swipe down");
         Assert.Equal(45, MainScript.TargetAngleX);
         Assert.False(MainScript.flipped);
+        // A swipe begun while a tap's cooldown still runs goes from where it began.
+        MainScript.cooldown = 30;
+        Input.touches = new[] { new Touch { phase = TouchPhase.Began, position = new Vector2(Screen.width, Screen.height / 2f) } };
+        scene.RunFrames(30);
+        Input.touches = new[] { new Touch { phase = TouchPhase.Ended, position = new Vector2(Screen.width / 2f, Screen.height / 2f) } };
+        scene.Run("wait 1");
+        Assert.Equal(-225, MainScript.TargetAngleY);
     }
 
     [Fact]
