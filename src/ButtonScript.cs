@@ -30,7 +30,7 @@ public class ButtonScript : MonoBehaviour {
                 LSSound.Play();
             C.gameObject.SetActive(false);
             MainScript.currLevel = Frontpage.currPack * 25 + index+1;
-            MainObject.GetComponent<MainScript>().loadLevel(MainScript.currLevel); ;
+            MainObject.GetComponent<MainScript>().loadLevel(MainScript.currLevel);
 
             gameDisp.gameObject.SetActive(true);
             UndoDisp.gameObject.SetActive(true);

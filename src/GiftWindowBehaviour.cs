@@ -11,9 +11,6 @@ public class GiftWindowBehaviour : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        Text text = giftText;
-        string text2 = "You Got A \n " + giftNames[MainScript.currLevel - 1] + "!";
-        giftShadowText.text = text2;
-        text.text = text2;
+        giftShadowText.text = giftText.text = "You Got A \n " + giftNames[MainScript.currLevel - 1] + "!";
     }
 }

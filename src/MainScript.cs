@@ -109,7 +109,7 @@ public class MainScript : MonoBehaviour {
 	/// below.
 	/// </summary>
 	void Start () {
-		PlayerVals playerVals = new PlayerVals ();
+		new PlayerVals ();
 		Stretchcubes = new List<GameObject> ();
 		combiners = new List<GameObject> ();
 		arrows = new List<GameObject> ();
@@ -467,7 +467,7 @@ public class MainScript : MonoBehaviour {
 					// Code 1 places a fixed starting cube, code 2 a shadow cube and any other
 					// value an empty slot.
 					if (int.Parse( SA[ j ]) == 1) {
-						var clone = (Transform)Instantiate (bevelCube, new Vector3(i*2,k*2,l*2), Quaternion.identity);
+						var clone = Instantiate (bevelCube, new Vector3(i*2,k*2,l*2), Quaternion.identity);
 						cubes[i, k, l] = clone.gameObject;
 						clone.gameObject.SetActive (true);
 						clone.GetComponent<cubeBehaviour> ().baseCube = true;
@@ -475,7 +475,7 @@ public class MainScript : MonoBehaviour {
 						clone.SendMessage ("setPos", true);
 					}
 					if (int.Parse( SA[ j ]) == 2) {
-						var clone = (Transform)Instantiate (shadowCube, new Vector3(i*2,k*2,l*2), Quaternion.identity);
+						var clone = Instantiate (shadowCube, new Vector3(i*2,k*2,l*2), Quaternion.identity);
 						cubes[i, k, l] = clone.gameObject;
 						clone.gameObject.SetActive (true);
 						clone.GetComponent<cubeBehaviour> ().index = new Vector3 (i, k, l);
@@ -779,7 +779,7 @@ public class MainScript : MonoBehaviour {
 	{
 		if (Stretchcubes.Count > 0) {
 			var firstPos = Stretchcubes [0].transform.position;
-			var cloneCombiner = (Transform)Instantiate (combiner, firstPos, Quaternion.identity);
+			var cloneCombiner = Instantiate (combiner, firstPos, Quaternion.identity);
 			foreach (var it in Stretchcubes) {
 				var pos = it.transform.position;
 				it.transform.position = new Vector3 (pos.x - firstPos.x, pos.y - firstPos.y, pos.z - firstPos.z);
@@ -816,7 +816,7 @@ public class MainScript : MonoBehaviour {
 			if (animation_complete) {
 				// Win checks and touch input wait until the cooldown has run out and no stretch
 				// animation is playing.
-				if ((!clicked && cooldown == 0)) {
+				if (!clicked && cooldown == 0) {
 					getWinCondition(L);
 					if (!TutorialBehaviour.tutorialBegin)
 						handleAndroidCntrl ();

@@ -38,7 +38,7 @@ public class UIScript : MonoBehaviour
         // Inclusive bound: maxTurns+1 dividers, one at each slot edge.
         for (int i = 0; i <= MainScript.maxTurns; i++)
         {
-            Image NewDiv = Instantiate(divider, (TurnBar.rectTransform.localPosition + new Vector3(space * i, 0)), Quaternion.identity) as Image;
+            Image NewDiv = Instantiate(divider, (TurnBar.rectTransform.localPosition + new Vector3(space * i, 0)), Quaternion.identity);
 
             NewDiv.transform.SetParent(gameObject.transform);
             NewDiv.rectTransform.localScale = new Vector3(1, 1, 1);

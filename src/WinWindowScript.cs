@@ -99,9 +99,7 @@ public class WinWindowScript : MonoBehaviour
         {
             SF = 1f;
 
-            Rect test = C.pixelRect;
-
-            Debug.Log(test.height);
+            Debug.Log(C.pixelRect.height);
 
         }
 

@@ -65,7 +65,7 @@ public class cubeBehaviour : MonoBehaviour {
 			int y = (int)cube.index.y + sides [side, 1];
 			int z = (int)cube.index.z + sides [side, 2];
 			while (x >= 0 && y >= 0 && z >= 0 && x < MainScript.L && y < MainScript.L && z < MainScript.L && MainScript.positions [x, y, z] == 0) {
-				var clone = (Transform)Instantiate (stretchCube, new Vector3 (x * 2, y * 2, z * 2), Quaternion.identity);
+				var clone = Instantiate (stretchCube, new Vector3 (x * 2, y * 2, z * 2), Quaternion.identity);
 				MainScript.cubes [x, y, z] = clone.gameObject;
 				clone.GetComponent<cubeBehaviour> ().index = new Vector3 (x, y, z);
 				clone.GetComponent<cubeBehaviour> ().setPos (false);
@@ -107,7 +107,7 @@ public class cubeBehaviour : MonoBehaviour {
 	public void ShowArrow(int side)
 	{
 		var offset = new Vector3 (sides [side, 0], sides [side, 1], sides [side, 2]) * 2;
-		var clone = (Transform)Instantiate (arrow, transform.position + offset, Quaternion.identity);
+		var clone = Instantiate (arrow, transform.position + offset, Quaternion.identity);
 		clone.localEulerAngles = arrowAngles [side];
 		clone.gameObject.SetActive (true);
 		MainScript.arrows.Add (clone.gameObject);
