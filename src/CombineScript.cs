@@ -30,16 +30,16 @@ public class CombineScript : MonoBehaviour {
 
         transform.GetComponent<MeshFilter>().mesh.CombineMeshes(combine);
         transform.gameObject.SetActive(true);
-        Color useColor = RandomColor(MainScript.Turns % 6);
+        Color useColor = TurnColor(MainScript.Turns % 6);
         GetComponent<MeshRenderer>().material.color = useColor;
         initPos = transform.position;
         transform.localScale = Vector3.zero;
         GetComponent<MeshRenderer>().enabled = true;
     }
 
-    private Color RandomColor(int RC)
+    private Color TurnColor(int turn)
     {
-        switch (RC)
+        switch (turn)
         {
             case 0: return Color.blue;
             case 1: return Color.red;

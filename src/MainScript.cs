@@ -263,7 +263,7 @@ public class MainScript : MonoBehaviour {
 	/// <summary>
 	/// LevelStars is a 5 x 25 grid, so at most 125 levels are counted.
 	/// </summary>
-	bool getThreeStars(int minLevel)
+	bool getThreeStars(int minCount)
 	{
 		int count = 0;
 		if (PlayerVals.current != null) {
@@ -274,10 +274,10 @@ public class MainScript : MonoBehaviour {
 					}
 				}
 		}
-		return count >= minLevel;
+		return count >= minCount;
 	}
 
-	bool getWins(int minLevel)
+	bool getWins(int minCount)
 	{
 		int count = 0;
 		if (PlayerVals.current != null) {
@@ -288,7 +288,7 @@ public class MainScript : MonoBehaviour {
 					}
 				}
 		}
-		return count >= minLevel;
+		return count >= minCount;
 	}
 
 	void setAchievements()
@@ -446,10 +446,10 @@ public class MainScript : MonoBehaviour {
 
 	}
 
-	void loadCubes(string [] SA)
+	void loadCubes(string [] levelData)
 	{
 		int j = 0;
-		threeStarTurns = int.Parse(SA[j]);
+		threeStarTurns = int.Parse(levelData[j]);
 		// Star bands step by one turn. With a three-star count of 5, six turns earn two stars,
 		// seven earn one and eight is the limit.
 		twoStarTurns = threeStarTurns + 1;
@@ -458,7 +458,7 @@ public class MainScript : MonoBehaviour {
 		// Counts cells as Length - j + 1, one more than the Length - 1 cell values, so that
 		// rounding the cube root down doesn't drop a whole edge. With 27 cells the root of 28 is
 		// about 3.04 and gives 3.
-		L = (int) Mathf.Pow (SA.Length -j + 1, 1.0f / 3.0f);
+		L = (int) Mathf.Pow (levelData.Length -j + 1, 1.0f / 3.0f);
 	
 		for (int i = 0; i < L; i++) {
 			for (int k = 0; k < L; k++) {
@@ -466,7 +466,7 @@ public class MainScript : MonoBehaviour {
 					j++;
 					// Code 1 places a fixed starting cube, code 2 a shadow cube and any other
 					// value an empty slot.
-					if (int.Parse( SA[ j ]) == 1) {
+					if (int.Parse( levelData[ j ]) == 1) {
 						var clone = Instantiate (bevelCube, new Vector3(i*2,k*2,l*2), Quaternion.identity);
 						cubes[i, k, l] = clone.gameObject;
 						clone.gameObject.SetActive (true);
@@ -474,7 +474,7 @@ public class MainScript : MonoBehaviour {
 						clone.GetComponent<cubeBehaviour> ().index = new Vector3 (i, k, l);
 						clone.SendMessage ("setPos", true);
 					}
-					if (int.Parse( SA[ j ]) == 2) {
+					if (int.Parse( levelData[ j ]) == 2) {
 						var clone = Instantiate (shadowCube, new Vector3(i*2,k*2,l*2), Quaternion.identity);
 						cubes[i, k, l] = clone.gameObject;
 						clone.gameObject.SetActive (true);
@@ -604,17 +604,17 @@ public class MainScript : MonoBehaviour {
 
 		// Places the camera on a sphere of the given radius around the box centre (L-1 on each
 		// axis), using yaw + 180 and pitch in radians.
-		float _rotationX = (180 + rotationY) * Mathf.PI / 180;  
-		float _rotationY = rotationX * Mathf.PI / 180;   
-		float cameraX = radius * Mathf.Sin (_rotationX) * Mathf.Cos (_rotationY);   
-		float cameraZ = radius * Mathf.Cos (_rotationX) * Mathf.Cos (_rotationY);   
-		float cameraY = radius * Mathf.Sin (_rotationY); 
+		float yaw = (180 + rotationY) * Mathf.PI / 180;  
+		float pitch = rotationX * Mathf.PI / 180;   
+		float cameraX = radius * Mathf.Sin (yaw) * Mathf.Cos (pitch);   
+		float cameraZ = radius * Mathf.Cos (yaw) * Mathf.Cos (pitch);   
+		float cameraY = radius * Mathf.Sin (pitch); 
 
-		float _lightRotationX = (180 + lightRotationY) * Mathf.PI / 180;  
-		float _lightRotationZ = lightRotationX * Mathf.PI / 180;   
-		float lightX = (radius + radOff) * Mathf.Sin (_lightRotationX) * Mathf.Cos (_lightRotationZ);   
-		float lightZ = (radius + radOff) * Mathf.Cos (_lightRotationX) * Mathf.Cos (_lightRotationZ);   
-		float lightY = (radius + radOff) * Mathf.Sin (_lightRotationZ);  
+		float lightYaw = (180 + lightRotationY) * Mathf.PI / 180;  
+		float lightPitch = lightRotationX * Mathf.PI / 180;   
+		float lightX = (radius + radOff) * Mathf.Sin (lightYaw) * Mathf.Cos (lightPitch);   
+		float lightZ = (radius + radOff) * Mathf.Cos (lightYaw) * Mathf.Cos (lightPitch);   
+		float lightY = (radius + radOff) * Mathf.Sin (lightPitch);  
 
 		Camera.main.transform.position = new Vector3 (cameraX + (L - 1), cameraY + (L - 1), cameraZ + (L - 1)); 
 		DLight.position = new Vector3 (lightX + (L - 1), lightY + (L - 1), lightZ + (L - 1)); 		
@@ -642,17 +642,17 @@ public class MainScript : MonoBehaviour {
 		var lightRotationY = rotationY + (flipped ? rYoff : -rYoff);
 		DLight.localEulerAngles = new Vector3(lightRotationX, lightRotationY, 0);
 
-		float _rotationX = (180 + rotationY) * Mathf.PI / 180;  
-		float _rotationY = rotationX * Mathf.PI / 180;   
-		float cameraX = radius * Mathf.Sin (_rotationX) * Mathf.Cos (_rotationY);   
-		float cameraZ = radius * Mathf.Cos (_rotationX) * Mathf.Cos (_rotationY);   
-		float cameraY = radius * Mathf.Sin (_rotationY); 
+		float yaw = (180 + rotationY) * Mathf.PI / 180;  
+		float pitch = rotationX * Mathf.PI / 180;   
+		float cameraX = radius * Mathf.Sin (yaw) * Mathf.Cos (pitch);   
+		float cameraZ = radius * Mathf.Cos (yaw) * Mathf.Cos (pitch);   
+		float cameraY = radius * Mathf.Sin (pitch); 
 
-		float _lightRotationX = (180 + lightRotationY) * Mathf.PI / 180;  
-		float _lightRotationZ = lightRotationX * Mathf.PI / 180;   
-		float lightX = (radius + radOff) * Mathf.Sin (_lightRotationX) * Mathf.Cos (_lightRotationZ);   
-		float lightZ = (radius + radOff) * Mathf.Cos (_lightRotationX) * Mathf.Cos (_lightRotationZ);   
-		float lightY = (radius + radOff) * Mathf.Sin (_lightRotationZ); 
+		float lightYaw = (180 + lightRotationY) * Mathf.PI / 180;  
+		float lightPitch = lightRotationX * Mathf.PI / 180;   
+		float lightX = (radius + radOff) * Mathf.Sin (lightYaw) * Mathf.Cos (lightPitch);   
+		float lightZ = (radius + radOff) * Mathf.Cos (lightYaw) * Mathf.Cos (lightPitch);   
+		float lightY = (radius + radOff) * Mathf.Sin (lightPitch); 
 		Camera.main.transform.position = new Vector3 (cameraX + (L - 1), cameraY + (L - 1), cameraZ + (L - 1)); 
 		DLight.position = new Vector3 (lightX + (L - 1), lightY + (L - 1), lightZ + (L - 1)); 
 		

@@ -16,7 +16,7 @@ public class UIScript : MonoBehaviour
     public Canvas Tdisp;
     private float space;
     private int currentTurn;
-    private float screenSizeX;
+    private float barWidth;
 
     private List<GameObject> dividers = new List<GameObject>();
 
@@ -25,15 +25,15 @@ public class UIScript : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        screenSizeX = 400;
+        barWidth = 400;
     }
 
     public void setDividers()
     {
-        screenSizeX = 400f;
+        barWidth = 400f;
         // maxTurns+1 slots so the final divider at i = maxTurns still fits; with 9 turns each slot
         // is 40 units.
-        space = screenSizeX / (MainScript.maxTurns + 1f);
+        space = barWidth / (MainScript.maxTurns + 1f);
 
         // Inclusive bound: maxTurns+1 dividers, one at each slot edge.
         for (int i = 0; i <= MainScript.maxTurns; i++)
@@ -67,7 +67,7 @@ public class UIScript : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        space = screenSizeX / (MainScript.maxTurns + 1f);
+        space = barWidth / (MainScript.maxTurns + 1f);
 
 
         currentTurn = MainScript.Turns;
