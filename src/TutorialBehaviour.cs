@@ -63,7 +63,7 @@ public class TutorialBehaviour : MonoBehaviour
         if (LeftRight)
         {
             // At cooldown 100 this is -50, at 0 it is 50, so the arrow slides left to right.
-            ScrollArrow.rectTransform.localPosition = new Vector2(50 - 1 * cooldown, 0);
+            ScrollArrow.rectTransform.localPosition = new Vector2(50 - cooldown, 0);
 
             ScrollArrow.color = new Color(1, 1, 1, cooldown / 100);
 
@@ -71,7 +71,7 @@ public class TutorialBehaviour : MonoBehaviour
         }
         else
         {
-            ScrollArrow.rectTransform.localPosition = new Vector2(-50 + 1 * cooldown, 0);
+            ScrollArrow.rectTransform.localPosition = new Vector2(-50 + cooldown, 0);
 
             ScrollArrow.rectTransform.eulerAngles = new Vector3(0, 0, 180f);
 
@@ -83,7 +83,7 @@ public class TutorialBehaviour : MonoBehaviour
     {
         if (UpDown)
         {
-            ScrollArrow.rectTransform.localPosition = new Vector2(0, 50 - 1 * cooldown);
+            ScrollArrow.rectTransform.localPosition = new Vector2(0, 50 - cooldown);
 
             ScrollArrow.color = new Color(1, 1, 1, cooldown / 100);
 
@@ -92,7 +92,7 @@ public class TutorialBehaviour : MonoBehaviour
         }
         else
         {
-            ScrollArrow.rectTransform.localPosition = new Vector2(0, -50 + 1 * cooldown);
+            ScrollArrow.rectTransform.localPosition = new Vector2(0, -50 + cooldown);
             ScrollArrow.rectTransform.eulerAngles = new Vector3(0, 0, 270f);
 
             ScrollArrow.color = new Color(1, 1, 1, cooldown / 100);
